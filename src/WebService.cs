@@ -14,6 +14,7 @@ namespace MelmeRia
     public class WebService
     {
         private static readonly string BaseUrl =
+            Environment.GetEnvironmentVariable("MELMERIA_BASE_URL") ??
             "https://partners.vendor-service.example";
         private static readonly string ApiInfoUrl = BaseUrl + "/API/Info";
         
