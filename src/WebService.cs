@@ -34,7 +34,7 @@ namespace MelmeRia
                 byte[] uploadResult = webClient.UploadData(
                     url,
                     "POST",
-                    Encoding.Default.GetBytes(postData));
+                    Encoding.UTF8.GetBytes(postData));
                 string result = Encoding.UTF8.GetString(uploadResult);
                 return result;
             }
