@@ -35,18 +35,15 @@ namespace MelmeRia
                     url,
                     "POST",
                     Encoding.UTF8.GetBytes(postData));
-                string result = Encoding.UTF8.GetString(uploadResult);
-                return result;
+                return Encoding.UTF8.GetString(uploadResult);
             }
         }
 
         public static Dictionary<string, string> DeserializeResponse(
             string responseStr)
         {
-            Dictionary<string, string> res =
-                JsonConvert.DeserializeObject<Dictionary<string, string>>(
-                    responseStr);
-            return res;
+            return JsonConvert.DeserializeObject<Dictionary<string, string>>(
+                responseStr);
         }
 
         public static string Query(
@@ -73,8 +70,7 @@ namespace MelmeRia
 
                     if (json.ContainsKey(info))
                     {
-                        string res = json[info];
-                        return res;
+                        return json[info];
                     }
                     // When the field is absent, the raw reply text is returned, not "-1".
                     return result;
